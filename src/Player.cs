@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using AL;
 using System.Collections.Generic;
 using System.Linq;
 using Vector3 = UnityEngine.Vector3;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using AL;
 using Facebook.Unity;
 using System;
 

@@ -1,0 +1,7 @@
+// Stand-in for Unity's SerializeField and HideInInspector attributes (UnityEngine): SerializeField marks private fields that Instantiate copies.
+using System;
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+}
