@@ -18,9 +18,8 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
 
-        public static double[] T = new double[8]; static System.Diagnostics.Stopwatch W = System.Diagnostics.Stopwatch.StartNew(); static void M(int i){ T[i]+=W.Elapsed.TotalMilliseconds; W.Restart(); }
         public static void Frame()
-        {W.Restart();
+        {
             Screen.ApplyPending();
             SceneManagement.SceneManager.ApplyPending();
             float dt = 1 / FrameRate;
@@ -30,10 +29,10 @@ namespace UnityEngine
             Time.time = (float)now;
             foreach (Component c in components.ToArray())
                 if (!c.started && c.onEnabled && !c.destroyed) { c.started = true; c.Send("Start"); }
-            M(0);Rigidbody.StepAll(dt); AI.NavMeshAgent.StepAll(dt); AudioSource.StepAll(dt); Canvas.SyncAll();M(1);
+            Rigidbody.StepAll(dt); AI.NavMeshAgent.StepAll(dt); AudioSource.StepAll(dt); Canvas.SyncAll();
             foreach (Component c in components.ToArray())
                 if (c.started && c.onEnabled && !c.destroyed) c.Send("Update");
-            M(2);foreach (Invocation i in invokes.ToArray())
+            foreach (Invocation i in invokes.ToArray())
             {
                 if (!invokes.Contains(i) || now + 1e-6 < i.due) continue;
                 if (i.rate < 0) invokes.Remove(i); else i.due += i.rate;
@@ -46,21 +45,21 @@ namespace UnityEngine
                 else if (r.Ready()) r.Step();
             }
             routines.RemoveAll(r => r.done);
-            M(3);foreach (Component c in components.ToArray())
-                if (c.onEnabled && !c.destroyed) c.Send("OnGUI");M(4);
+            foreach (Component c in components.ToArray())
+                if (c.onEnabled && !c.destroyed) c.Send("OnGUI");
             while (destroyQueue.Count > 0)
             {
                 Object[] q = destroyQueue.ToArray();
                 destroyQueue.Clear();
                 foreach (Object o in q) DestroyNow(o);
             }
-            Compact();M(5);
+            Compact();
             Input.EndFrame();
             SceneManagement.SceneManager.EndFrame();
         }
 
         public static void Run(float seconds)
-        {System.Console.WriteLine("T "+string.Join(" ", T.Select(x=>(int)x))+" comps="+components.Count+" objs="+objects.Count);
+        {
             double end = now + seconds - 1e-6;
             while (now < end && !HasQuit) Frame();
         }

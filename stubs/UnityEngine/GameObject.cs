@@ -21,15 +21,6 @@ namespace UnityEngine
             if (!template) Engine.objects.Add(this);
             Attach(rect ? new RectTransform() : new Transform());
         }
-        // Replaces the Transform with a RectTransform (prefab nodes with "rect").
-        internal RectTransform MakeRect()
-        {
-            if (tr is RectTransform r) return r;
-            r = new RectTransform { go = this, parentT = tr.parentT, children = tr.children, m_LocalPosition = tr.m_LocalPosition, m_LocalRotation = tr.m_LocalRotation, m_LocalScale = tr.m_LocalScale };
-            comps[comps.IndexOf(tr)] = r;
-            tr = r;
-            return r;
-        }
         internal void Attach(Component c)
         {
             c.go = this;

@@ -25,8 +25,8 @@ namespace UnityEngine
         {
             GameObject g = target as GameObject ?? (target as Component)?.gameObject;
             if (g == null) return;
-            while (g.transform.parent != null) g = g.transform.parent.gameObject;
-            g.persistent = true;
+            if (g.transform.parent != null) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+            else g.persistent = true;
         }
     }
 }
