@@ -55,7 +55,7 @@ public static class Program
                 GameObject field = Find(space < 0 ? rest : rest.Substring(0, space));
                 if (field) field.GetComponent<InputField>().text = space < 0 ? string.Empty : rest.Substring(space + 1);
                 break;
-            case "axis": Input.SetAxis(args[0], float.Parse(args[1])); break;
+            case "axis": Input.SetAxis(rest.Substring(0, rest.LastIndexOf(' ')), float.Parse(args[^1])); break;
             case "mouse": Input.SetMouse(new Vector3(float.Parse(args[0]), float.Parse(args[1]), 0), args[2] == "down"); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
             case "fps": Engine.FrameRate = float.Parse(rest); break;
@@ -68,14 +68,18 @@ public static class Program
         return true;
     }
 
-    static GameObject Find(string path)
+    // PATH#N picks the N-th active object on that path (1 = the first), for same-named objects such as store tiles.
+    public static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path);
+        int mark = path.LastIndexOf('#');
+        GameObject go = mark < 0 ? GameObject.Find(path) : Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>())
+            .Where(t => ("/" + PathOf(t)).EndsWith("/" + path.Substring(0, mark))).Skip(int.Parse(path.Substring(mark + 1)) - 1)
+            .Select(t => t.gameObject).FirstOrDefault();
         if (!go) Console.WriteLine("no active object: " + path);
         return go;
     }
 
-    static void Click(string path)
+    public static void Click(string path)
     {
         GameObject go = Find(path);
         if (!go) return;
@@ -102,6 +106,8 @@ public static class Program
             if (!root.activeInHierarchy) continue;
             foreach (Text text in root.GetComponentsInChildren<Text>())
                 Console.WriteLine(PathOf(text.transform) + ": " + text.text);
+            foreach (InputField field in root.GetComponentsInChildren<InputField>())
+                Console.WriteLine(PathOf(field.transform) + ": " + field.text);
         }
     }
 
