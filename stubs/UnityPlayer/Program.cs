@@ -125,6 +125,7 @@ public static class Program
                 Renderer r => "materials=" + string.Join(",", r.materials.Select(m => m ? m.name : "null")),
                 Image i => $"sprite={i.sprite?.name} color={i.color} fillAmount={i.fillAmount}",
                 Text x => $"text={x.text} color={x.color}",
+                AudioSource a => $"clip={a.clip?.name} playing={a.isPlaying}",
                 _ => string.Empty,
             };
             Console.WriteLine("  " + c.GetType().Name + " " + state);
