@@ -82,7 +82,11 @@ public static class Program
     public static void Click(string path)
     {
         GameObject go = Find(path);
-        if (!go) return;
+        if (go) Click(go);
+    }
+
+    public static void Click(GameObject go)
+    {
         Button button = go.GetComponent<Button>();
         if (button)
         {
@@ -90,7 +94,7 @@ public static class Program
             return;
         }
         IPointerClickHandler[] handlers = go.GetComponents<IPointerClickHandler>();
-        if (handlers.Length == 0) Console.WriteLine("nothing to click on " + path);
+        if (handlers.Length == 0) Console.WriteLine("nothing to click on " + go.name);
         foreach (IPointerClickHandler handler in handlers) handler.OnPointerClick(new PointerEventData());
     }
 
