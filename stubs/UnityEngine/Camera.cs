@@ -10,7 +10,7 @@ namespace UnityEngine
         public float orthographicSize = 5;
 
         public static Camera main =>
-            Engine.components.OfType<Camera>().FirstOrDefault(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera");
+            Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
         float PixelsPerUnit => Screen.height / (2 * orthographicSize);
 

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Canvas and CanvasGroup: a root canvas covers the screen in pixels (its RectTransform sizeDelta is the
 // screen size and its position the screen centre), kept in sync each frame by the engine loop through SyncAll.
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,7 +17,7 @@ namespace UnityEngine
 
         public static void SyncAll()
         {
-            foreach (var c in Engine.components.OfType<Canvas>().ToArray()) if (!c.destroyed && c.gameObject.activeInHierarchy) c.Sync();
+            foreach (var c in Engine.Live<Canvas>()) c.Sync();
         }
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for Unity's Collider, BoxCollider, CapsuleCollider and CharacterController: each gives the physics stand-in a
 // world-axis box (rotation ignored); a CharacterController here has no box. Colliders are taken in creation order.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,8 +11,8 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> Live(int layerMask)
         {
-            foreach (var c in Engine.components.OfType<Collider>().ToArray())
-                if (!c.destroyed && c.m_Enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0) yield return c;
+            foreach (var c in Engine.Live<Collider>())
+                if (c.m_Enabled && (layerMask & (1 << c.gameObject.layer)) != 0) yield return c;
         }
 
         internal virtual bool GetBox(out Vector3 min, out Vector3 max) { min = max = Vector3.zero; return false; }

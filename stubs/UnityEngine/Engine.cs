@@ -129,6 +129,10 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.CancelInvoke(); }
             }
         }
+        // Components of type T that are not destroyed and whose object is active in the hierarchy, in creation order.
+        internal static IEnumerable<T> Live<T>() where T : Component =>
+            components.OfType<T>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy).ToArray();
+
         internal static void Compact()
         {
             objects.RemoveAll(o => o.destroyed);

@@ -1,7 +1,6 @@
 // Stand-in for Unity's Rigidbody and LayerMask. A body moves by its velocity each frame (no gravity, no collision response);
 // AddForce acts as one 0.02 s physics step. Layers: the built-in ones, and each other name gets the next free layer from 8.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,8 +14,7 @@ namespace UnityEngine
 
         public static void StepAll(float dt)
         {
-            foreach (var r in Engine.components.OfType<Rigidbody>().ToArray())
-                if (!r.destroyed && r.gameObject.activeInHierarchy) r.transform.position += r.velocity * dt;
+            foreach (var r in Engine.Live<Rigidbody>()) r.transform.position += r.velocity * dt;
         }
     }
 
