@@ -132,8 +132,8 @@ public class BaseAI : MonoBehaviour
         else
         {
             PlayerManage.GetInstance().BotPlayDead(target);
-            Self._CurExp += GameCache.GetInstance().RoleData[player._CurLevel].EatenExp;
         }
+        Self._CurExp += GameCache.GetInstance().RoleData[player._CurLevel].EatenExp;
         Self.EatPlayerNum++;
     }
 }

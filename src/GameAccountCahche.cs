@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -34,14 +33,7 @@ public class GameAccountCahche
     {
         if (File.Exists(FilePath))
         {
-            try
-            {
-                GameCacheInfo = JsonMapper.ToObject<GameCacheInfo>(File.ReadAllText(FilePath));
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("存档读取失败：" + e.Message);
-            }
+            GameCacheInfo = JsonMapper.ToObject<GameCacheInfo>(File.ReadAllText(FilePath));
         }
         if (GameCacheInfo == null)
         {

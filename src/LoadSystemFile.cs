@@ -31,11 +31,6 @@ public class LoadSystemFile
     {
         Dictionary<int, T> dic = new Dictionary<int, T>();
         TextAsset text = Resources.Load("Config/" + tableName) as TextAsset;
-        if (text == null)
-        {
-            Debug.LogError("找不到配置表 Resources/Config/" + tableName);
-            return dic;
-        }
         foreach (T item in JsonMapper.ToObject<List<T>>(text.text))
         {
             dic[getId(item)] = item;

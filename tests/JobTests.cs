@@ -39,11 +39,12 @@ public class JobTests : GameTest
     {
         Text grade = Find(Menu + "Grade/GradeName").GetComponent<Text>();
         Assert.Equal("Bronze", grade.text);
-        Assert.Equal(ConstData.HexToColor("CD7F32"), grade.color);
+        Assert.Equal(new Color(205 / 255f, 127 / 255f, 50 / 255f, 1), grade.color);
         Assert.Equal("Grade_1", Find(Menu + "Grade/GradeImage").GetComponent<Image>().sprite.name);
         Assert.Equal("0 / 50", Text(Menu + "Grade/ExpValue"));
         Assert.StartsWith("Player", Profile.Name);
         Assert.Equal(Profile.Name, Find(Menu + "PlayerName").GetComponent<InputField>().text);
+        Assert.Equal((8, 12), (Profile.CurTailEffect, Profile.CurMouthEffect));
         Assert.True(Find(Menu + "ADSBtn").activeSelf);
         Assert.Null(GameObject.Find(Menu + "SkinBtn/New"));
         Transform preview = Find("Canvas/UI_StartUI/Player").transform;
@@ -92,9 +93,12 @@ public class JobTests : GameTest
     [Fact]
     public void J04_Settings_OpenToggleClose()
     {
+        AudioSource music = SoundManage.GetInstance().Music;
+        Assert.True(music.isPlaying);
         Click(Menu + "SettingBtn");
         Engine.Frame();
         Click("Canvas/UI_Setting(Clone)/ToggleOpen");
+        Assert.False(music.isPlaying);
         Assert.False(Profile.IsOpenMusic);
         Assert.False(Profile.IsOpenSound);
         Assert.True(Find("Canvas/UI_Setting(Clone)/ToggleClose").activeSelf);
@@ -106,6 +110,7 @@ public class JobTests : GameTest
         Engine.Frame();
         Assert.Null(GameObject.Find("Canvas/UI_Setting(Clone)/ToggleOpen"));
         Click("Canvas/UI_Setting(Clone)/ToggleClose");
+        Assert.True(music.isPlaying);
         Assert.True(Profile.IsOpenMusic);
         Assert.True(Profile.IsOpenSound);
     }
@@ -249,6 +254,16 @@ public class JobTests : GameTest
         Vector3 food = Goal<AchievementAI>();
         var map = LitJson.JsonMapper.ToObject<System.Collections.Generic.List<Info>>(Resources.Load<TextAsset>("Map/Factory").text);
         Assert.Contains(map, m => m.IsEat && m.ExpId <= 2 && (float)m.PosX == food.x && (float)m.PosZ == food.z);
+
+        ParkBots();
+        OtherPlayer murder = bots.Single(b => b.GetComponent<MurderAI>());
+        murder._CurExp = 20;
+        murder.GetComponent<BaseAI>().isAlive = true;
+        Engine.Frame();
+        Main.transform.position = murder.transform.position + new Vector3(4, 0, 0);
+        bots.First(b => b != murder).transform.position = murder.transform.position + new Vector3(0, 0, 6);
+        Engine.Frame();
+        Assert.Equal((Main.transform.position.x, Main.transform.position.z), (Goal<MurderAI>().x, Goal<MurderAI>().z));
     }
 
     [Fact]
@@ -260,6 +275,15 @@ public class JobTests : GameTest
         BasePlayer killer = PM.OtherPlayerList[0];
         killer._CurExp = 100;
         Engine.Run(0.6f);
+        // Bounced off a bigger food and eaten before the bounce's 0.4 s are over.
+        Input.SetAxis("Vertical", 1);
+        Engine.Run(0.2f);
+        GameObject food = All<ModelInfo>().First(m => m.ExpId == 4 && m.gameObject.activeSelf).gameObject;
+        food.transform.position = new Vector3(Mouth(Main).x, 0, Mouth(Main).z);
+        Engine.Frame();
+        Input.SetAxis("Vertical", 0);
+        food.transform.position = new Vector3(40, 0, -40);
+        Assert.True(Main.GetComponent<Rigidbody>().velocity.z < 0);
         Vector3 gap = Main.transform.position - Mouth(killer);
         killer.transform.position += new Vector3(gap.x, 0, gap.z);
         killer.GetComponent<BaseAI>().isAlive = true;
@@ -267,6 +291,7 @@ public class JobTests : GameTest
         killer.GetComponent<BaseAI>().isAlive = false;
         Assert.False(Main.gameObject.activeSelf);
         Assert.Equal(1, Main.DeadNum);
+        Assert.Equal(100 + Tables.RoleData[1].EatenExp, killer._CurExp);
         Assert.True(Find("Canvas/UI_Waiting(Clone)/DeadObj").activeSelf);
         Assert.Equal(killer._CurName, Text("Canvas/UI_Waiting(Clone)/DeadObj/KillerName"));
         Assert.Equal("You were eaten by", Text("Canvas/UI_Waiting(Clone)/DeadObj/KilledTips"));
@@ -278,6 +303,11 @@ public class JobTests : GameTest
         Assert.Null(GameObject.Find("Canvas/UI_Waiting(Clone)"));
         Vector3 p = Main.transform.position;
         Assert.Contains(Tables.MapData[1].RebornPosition.Split('|'), r => r == $"{p.x},{p.y},{p.z}");
+        Engine.Run(1);
+        Assert.Equal(p, Main.transform.position);
+        Input.SetAxis("Vertical", 1);
+        Engine.Run(0.5f);
+        Assert.True(Main.transform.position.z > p.z + 1);
     }
 
     static bool VideoLoaded => (bool)typeof(ADSVideo).GetField("IsLoaded", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ADSVideo.Instance);
@@ -426,6 +456,8 @@ public class JobTests : GameTest
         var after = Find("Scene").GetComponentsInChildren<ModelInfo>(true).Select(m => (m.transform.parent.name, m.name, m.transform.position, m.transform.localScale, m.IsEat, m.ExpId)).ToList();
         Assert.Equal(before, after);
         Assert.Equal(new Vector3(1, 2, 3), Find("Scene/Food").GetComponentsInChildren<ModelInfo>()[0].PathList.Single().position);
+        Assert.Null(ModelInfo.Create(new Info { ModelName = "Nothing" }));
+        Assert.Contains("ERROR", Log.ToString());
     }
 
     [Fact]

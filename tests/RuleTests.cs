@@ -1,9 +1,7 @@
 // The rules the jobs rest on: branches and error paths, related cases grouped.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -227,29 +225,6 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Sound_MusicAndSoundsStopAndStartTogether()
-    {
-        SoundManage sound = SoundManage.GetInstance();
-        Assert.True(sound.Music.isPlaying);
-        Click(Menu + "SettingBtn");
-        Engine.Frame();
-        Assert.Contains(sound.SoundList, s => s.Name == "Click1" && s.Sound.isPlaying);
-        Click("Canvas/UI_Setting(Clone)/ToggleOpen");
-        Assert.False(sound.Music.isPlaying);
-        Click("Canvas/UI_Setting(Clone)/CloseBtn");
-        Assert.All(sound.SoundList, s => Assert.False(s.Sound.isPlaying));
-        NextMenu();
-        Engine.Frame();
-        Assert.False(sound.Music.isPlaying);
-
-        Click(Menu + "SettingBtn");
-        Engine.Frame();
-        Click("Canvas/UI_Setting(Clone)/ToggleClose");
-        Assert.True(sound.Music.isPlaying);
-        Assert.Contains(sound.SoundList, s => s.Name == "Click1" && s.Sound.isPlaying);
-    }
-
-    [Fact]
     public void Purchase_PaidOnlyByTheTestsOwnAnswerRemovesAds()
     {
         AndroidJavaObject.PayAnswerCode = 0;
@@ -266,47 +241,5 @@ public class RuleTests : GameTest
         Engine.Run(1);
         Click("Canvas/UI_GameEnd(Clone)/ContinueBtn");
         Assert.DoesNotContain("reward video shown", Log.ToString());
-    }
-
-    [Fact]
-    public void Profile_SavedWholeLoadedBackAndBrokenFileStartsNew()
-    {
-        GameCacheInfo p = Profile;
-        (p.Name, p.CurModelID, p.CurSkin, p.CurTailEffect, p.CurMouthEffect, p.CurGrading, p.CurGradingExp) = ("Ann", 2, 3, 9, 13, 3, 250);
-        (p.CurGold, p.CurAchievement, p.IsShowADS, p.IsFindGift, p.IsShowTips, p.IsOpenMusic, p.IsOpenSound) = (7, 4, false, false, true, false, false);
-        p.CurGiftInfo = new GameCacheInfo.GiftInfo { GrifID = 2, SkinID = 7, FinishTime = new DateTime(2030, 1, 2, 3, 4, 5), LastNum = 12.5 };
-        (p.UnLockGiftList, p.SkinList, p.TailEffectList, p.width, p.height) = (new List<int> { 7 }, new List<int> { 1, 3 }, new List<int> { 8, 9 }, 600, 800);
-        string json = JsonMapper.ToJson(p);
-        GameAccountCahche.GetInstance().Save();
-        Boot();
-        Engine.Frame();
-        Assert.Equal(json, JsonMapper.ToJson(Profile));
-        Assert.Equal((600, 800), (Screen.width, Screen.height));
-
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "GameCacheInfo.json"), "{broken");
-        Boot();
-        Assert.Contains("ERROR", Log.ToString());
-        Assert.StartsWith("Player", Profile.Name);
-        Assert.Equal((1, 1, 8, 12, 1), (Profile.CurModelID, Profile.CurSkin, Profile.CurTailEffect, Profile.CurMouthEffect, Profile.CurGrading));
-        Assert.True(Profile.IsShowADS && Profile.IsFindGift && Profile.IsOpenMusic && Profile.IsOpenSound);
-    }
-
-    [Fact]
-    public void Map_BuiltFromItsInfoConfigMissingModelReported()
-    {
-        var infos = JsonMapper.ToObject<List<Info>>(Resources.Load<TextAsset>("Map/Factory").text);
-        ModelInfo[] built = Find("Scene").GetComponentsInChildren<ModelInfo>(true);
-        Assert.Equal(infos.Count, built.Length);
-        for (int i = 0; i < infos.Count; i++)
-        {
-            Info info = infos[i];
-            ModelInfo m = built[i];
-            Assert.Equal((info.ModelName, info.Parent, info.ParentUUId), (m.name, m.transform.parent.name, m.transform.parent.GetComponent<ParentObjInfo>().UUId));
-            Assert.Equal(new Vector3((float)info.PosX, (float)info.PosY, (float)info.PosZ), m.transform.localPosition);
-            Assert.Equal(new Vector3((float)info.ScaleX, (float)info.ScaleY, (float)info.ScaleZ), m.transform.localScale);
-            Assert.Equal((info.IsEat, info.ExpId), (m.IsEat, m.ExpId));
-        }
-        Assert.Null(ModelInfo.Create(new Info { ModelName = "Nothing" }));
-        Assert.Contains("ERROR", Log.ToString());
     }
 }

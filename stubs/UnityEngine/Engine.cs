@@ -84,7 +84,7 @@ namespace UnityEngine
         {
             if (c.destroyed || !c.awoken) return;
             bool active = c.go.activeInHierarchy, want = active && c.IsEnabled;
-            if (!active && c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.CancelInvoke(); }
+            if (!active && c is MonoBehaviour mb) mb.StopAllCoroutines();
             if (want && !c.onEnabled) { c.onEnabled = true; c.Send("OnEnable"); }
             else if (!want && c.onEnabled) { c.onEnabled = false; c.Send("OnDisable"); }
         }

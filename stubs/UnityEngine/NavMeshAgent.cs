@@ -14,7 +14,6 @@ namespace UnityEngine.AI
         public bool hasPath => m_HasPath;
         public bool isStopped { get => m_IsStopped; set => m_IsStopped = value; }
         public Vector3 destination { get => m_Destination; set => SetDestination(value); }
-        public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0;
 
         public bool SetDestination(Vector3 target)
         {

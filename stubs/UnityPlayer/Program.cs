@@ -120,7 +120,7 @@ public static class Program
         GameObject go = Find(path);
         if (!go) return;
         Transform t = go.transform;
-        Console.WriteLine($"{PathOf(t)} active={go.activeInHierarchy} position={t.position} scale={t.localScale}");
+        Console.WriteLine($"{PathOf(t)} active={go.activeInHierarchy} position={t.position} rotation={t.rotation.eulerAngles} scale={t.localScale}");
         foreach (Component c in go.GetComponents<Component>())
         {
             string state = c switch
