@@ -37,9 +37,7 @@ public class LoadingUI : BaseUI
     /// </summary>
     private void SetTipsText()
     {
-        // The range starts at 1, so the first collected tip is never shown; with only one tip,
-        // index 1 is out of range.
-        loadingTips.text = loadingTipsList[Random.Range(1, loadingTipsList.Count)];
+        loadingTips.text = loadingTipsList[Random.Range(0, loadingTipsList.Count)];
     }
 
     private void OnDestroy()

@@ -154,21 +154,19 @@ public class OtherPlayer : BasePlayer
     {
         int namenum = GameCache.GetInstance().NameData.Count;
         // Random.Range with ints excludes the upper bound, so this picks 0, 1 or 2, and NameData
-        // keys start at 1.
+        // keys start at 1, hence the + 1 on the name ranges below.
         switch (Random.Range(0, 3))
         {
             case 0:
-                // The upper bound is exclusive, so the last entry in NameData is never chosen.
-                _CurName = GameCache.GetInstance().NameData[Random.Range(1, namenum)].FirstName;
+                _CurName = GameCache.GetInstance().NameData[Random.Range(1, namenum + 1)].FirstName;
                 break;
             case 1:
-                // Last names are drawn only from the leading run of entries that have one; if only
-                // entry 1 has a last name, Range(1, 1) returns 1.
-                _CurName = GameCache.GetInstance().NameData[Random.Range(1, GetMaxSecondName())].LastName;
+                // Last names are drawn only from the leading run of entries that have one.
+                _CurName = GameCache.GetInstance().NameData[Random.Range(1, GetMaxSecondName() + 1)].LastName;
                 break;
             case 2:
-                _CurName = GameCache.GetInstance().NameData[Random.Range(1, namenum)].FirstName +
-                    GameCache.GetInstance().NameData[Random.Range(1, GetMaxSecondName())].LastName;
+                _CurName = GameCache.GetInstance().NameData[Random.Range(1, namenum + 1)].FirstName +
+                    GameCache.GetInstance().NameData[Random.Range(1, GetMaxSecondName() + 1)].LastName;
                 break;
         }
 
@@ -205,8 +203,8 @@ public class OtherPlayer : BasePlayer
         D.Log("返回的出生位置GetBotPosition：" + positionBot);
 
         go = Instantiate(Resources.Load(modelData.Resouce)) as GameObject;
-        // The position is searched before the collider null check below, and GetBotPosition reads
-        // capsule.radius.
+        // The position is searched before the collider null check below; without a collider
+        // GetBotPosition checks the point alone.
         GetBotPosition(go.GetComponent<CapsuleCollider>());
         go.transform.position = positionBot;
         index++;
@@ -223,7 +221,7 @@ public class OtherPlayer : BasePlayer
     }
     //NPC出生在玩家身边   按照范围定义，向yz两个下设置射线下射若获取的地点是Way，且球体形体检测不为真，则表示地上，这就实现了在玩家附近生成AI的坐标获取。
     //当自己出生，查看地面是否足够大能否容下玩家球体来判断安全方面
-    public static void GetBotPosition(CapsuleCollider capsule)
+    public static void GetBotPosition(CapsuleCollider capsule, int tries = 0)
     {
         Vector3 mainPlayerPos = CreateGame.Instance.CurStartPosData.GetPlayerPosition();
         D.Log("mainPlayerPos : " + mainPlayerPos);
@@ -236,19 +234,19 @@ public class OtherPlayer : BasePlayer
         // ground outside that span is missed.
         Vector3 RayHitPoint = new Vector3(positionX, mainPlayerPos.y + 200, positionZ);
         Ray ray = new Ray(RayHitPoint, -Vector3.up);
-        hitList = Physics.RaycastAll(ray, 1000).ToList<RaycastHit>();
+        hitList = Physics.RaycastAll(ray, 1000).OrderBy(h => h.distance).ToList<RaycastHit>();
         Vector3 truePos = Vector3.zero;
         if (hitList.Count > 0)
         {
             for (int i = 0; i < hitList.Count; i++)
             {
-                // Only the first hit is examined and the loop then ends, so any hit counts as the
-                // ground check; RaycastAll does not promise the hits are ordered by distance.
+                // Only the nearest hit is examined and the loop then ends, so the ground must be the
+                // top surface; the hits are sorted by distance above.
                 RaycastHit hit = hitList[0];
 
 
                 //找到地面
-                if (hit.transform.gameObject.tag == "Way" && !Physics.CheckSphere(hit.point, capsule.radius, 8))
+                if (hit.transform.gameObject.tag == "Way" && !Physics.CheckSphere(hit.point, capsule ? capsule.radius : 0f, 8))
                 {
                     D.Log("找到地面：" + hit.transform.gameObject.name);
                     //拿到点的坐标
@@ -266,9 +264,16 @@ public class OtherPlayer : BasePlayer
             }
 
         }
-        // A miss retries with a new random point by calling itself, with no limit on the number of
-        // attempts.
-        GetBotPosition(capsule);
+        // A miss retries with a new random point by calling itself, up to 100 attempts; then the
+        // bot starts at the player's start position.
+        if (tries < 100)
+        {
+            GetBotPosition(capsule, tries + 1);
+        }
+        else
+        {
+            positionBot = mainPlayerPos;
+        }
 
     }
 

@@ -2,6 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
@@ -80,13 +81,13 @@ public class Player : BasePlayer
         //获取随机出生点
         rebornPos = new List<Vector3>();
         // RebornPosition holds points separated by '|' with x,y,z separated by ','. For example
-        // "1,0,2|3,0,4" gives two points. float.Parse uses the current culture and throws if any
-        // point has fewer than three parts.
+        // "1,0,2|3,0,4" gives two points. The numbers use '.' for decimals whatever the device's
+        // culture, and a point with fewer than three parts throws.
         string[] str = GameCache.GetInstance().MapData[GameCache.GetInstance().GradeData[_CurLevel].MapID].RebornPosition.Split('|');
         for (int i = 0; i < str.Length; i++)
         {
             string[] value = str[i].Split(',');
-            rebornPos.Add(new Vector3(float.Parse(value[0]), float.Parse(value[1]), float.Parse(value[2])));
+            rebornPos.Add(new Vector3(float.Parse(value[0], CultureInfo.InvariantCulture), float.Parse(value[1], CultureInfo.InvariantCulture), float.Parse(value[2], CultureInfo.InvariantCulture)));
         }
     }
 
@@ -282,15 +283,14 @@ public class Player : BasePlayer
                 ModelInfo modelInfo = obj.GetComponent<ModelInfo>();
                 if (modelInfo)
                 {
-                    // The first two branches lead to the same call, so for a partial overlap the
-                    // EatID check makes no difference.
+                    // For a partial overlap only small items (ExpId below EatID) are eaten; a
+                    // larger one within the player's level waits for the 2/3 overlap above.
                     if (_CurLevel >= GameCache.GetInstance().ExpData[modelInfo.ExpId].Level && modelInfo.ExpId < ConstData.EatID)
                     {
                         EatOrPush(obj, GameCache.GetInstance().ExpData[modelInfo.ExpId].Exp);
                     }
                     else if (_CurLevel >= GameCache.GetInstance().ExpData[modelInfo.ExpId].Level)
                     {
-                        EatOrPush(obj, GameCache.GetInstance().ExpData[modelInfo.ExpId].Exp);
                     }
                     else if (_CurLevel < GameCache.GetInstance().ExpData[modelInfo.ExpId].Level - 1)
                     {
@@ -450,8 +450,8 @@ public class Player : BasePlayer
             Vector3 scale = Vector3.one;
 
             // Near 90 or 270 degrees of yaw the box's X and Z extents are swapped to match the
-            // turned body. OverlapBox takes half-extents, so the box is twice the scaled probe
-            // size.
+            // turned body, so the box itself is not rotated. OverlapBox takes half-extents, so the
+            // box is twice the scaled probe size.
             if ((transform.rotation.eulerAngles.y >= 85f && transform.rotation.eulerAngles.y <= 95f) || (transform.rotation.eulerAngles.y >= 265f && transform.rotation.eulerAngles.y <= 275f))
             {
                 scale = new Vector3(transform.localScale.z * item.transform.localScale.z,
@@ -466,7 +466,7 @@ public class Player : BasePlayer
             }
 
             //使用OverlapBox检测GC碰撞体碰撞到的对象，这里是通过角度来判断碰撞盒是在哪个轴上旋转
-            Collider[] target = Physics.OverlapBox(item.transform.position, scale, transform.rotation);
+            Collider[] target = Physics.OverlapBox(item.transform.position, scale, Quaternion.identity);
             foreach (var subItem in target)
             {
                 GameObject tmpObj = subItem.gameObject;

@@ -106,6 +106,7 @@ public class PlayerControl : MonoBehaviour
                 // Forward is derived from the camera's right vector so it stays level on the
                 // ground plane, whatever the camera's pitch.
                 vForward.x = -vRight.z;
+                vForward.z = vRight.x;
 
                 //获取玩家水平移动
                 float vInput = Input.GetAxis("Horizontal");
@@ -144,7 +145,7 @@ public class PlayerControl : MonoBehaviour
                 Vector3 pos = transform.position;
                 pos.y += 0.1f;
                 float offect = 1;
-                if (Physics.Raycast(pos, -Vector3.up, out hit, LayerMask.GetMask("WalkArea")))
+                if (Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity, LayerMask.GetMask("WalkArea")))
                 {
                     if (hit.transform.gameObject.tag == "Way")
                     {

@@ -86,9 +86,9 @@ public class PlayerManage : MonoBehaviour
         {
             for (int j = 0; j < gradeData.GetAITotalDic()[aiType]; j++)
             {
-                // The int Range excludes its maximum, so the model with the highest ID in the role
-                // range is never chosen.
-                int modelId = UnityEngine.Random.Range(ConstData.RoleStartID, GetLastModelId());
+                // The int Range excludes its maximum, hence the + 1 so the model with the highest ID
+                // in the role range can be chosen.
+                int modelId = UnityEngine.Random.Range(ConstData.RoleStartID, GetLastModelId() + 1);
                 OtherPlayerList.Add(OtherPlayer.CreateOtherPlayer(GameCache.GetInstance().ModelData[modelId], GetBotAIData(aiType, gradeData)));
             }
         }
@@ -193,13 +193,16 @@ public class PlayerManage : MonoBehaviour
         //移除AI移动
         D.Log("被吃，进入假死状态：" + obj.name);
         BaseAI aI = obj.GetComponent<BaseAI>();
-        // An object without a BaseAI on the navmesh is treated as the main player: the death count
-        // goes up and the wait screen appears.
-        if (aI && aI.navMesh.isOnNavMesh)
+        // An object without a BaseAI is the main player: the death count goes up and the wait
+        // screen appears. A bot's agent is stopped only while it is on the navmesh.
+        if (aI)
         {
-            aI.navMesh.isStopped = true;
+            if (aI.navMesh.isOnNavMesh)
+            {
+                aI.navMesh.isStopped = true;
+                aI.navMesh.ResetPath();
+            }
             aI.isAlive = false;
-            aI.navMesh.ResetPath();
         }
         else
         {
@@ -236,9 +239,12 @@ public class PlayerManage : MonoBehaviour
         D.Log("进入激活状态：" + obj.obj.name);
         obj.obj.SetActive(true);
         BaseAI aI = obj.obj.GetComponent<BaseAI>();
-        if (aI && aI.navMesh.isOnNavMesh)
+        if (aI)
         {
-            aI.navMesh.isStopped = false;
+            if (aI.navMesh.isOnNavMesh)
+            {
+                aI.navMesh.isStopped = false;
+            }
             aI.isAlive = true;
         }
         else

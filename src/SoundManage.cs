@@ -79,9 +79,9 @@ public class SoundManage : MonoBehaviour
         }
         else
         {
-            // The clip is reloaded only when the name differs, so asking for the same track again
-            // restarts it without a reload.
-            if (musicName != Music.clip.name)
+            // The clip is reloaded only when there is none or the name differs, so asking for the
+            // same track again restarts it without a reload.
+            if (!Music.clip || musicName != Music.clip.name)
             {
                 Music.clip = Resources.Load(ConstData.MusicPath + musicName) as AudioClip;
             }

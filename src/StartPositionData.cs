@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -42,9 +43,9 @@ public class StartPositionData
         if (cameraPosition == Vector3.zero)
         {
             string[] arr = CameraPosition.Split(',');
-            float x = float.Parse(arr[0]);
-            float y = float.Parse(arr[1]);
-            float z = float.Parse(arr[2]);
+            float x = float.Parse(arr[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(arr[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(arr[2], CultureInfo.InvariantCulture);
             cameraPosition = new Vector3(x, y, z);
         }
         return cameraPosition;
@@ -60,9 +61,9 @@ public class StartPositionData
         if (cameraRotation == Vector3.zero)
         {
             string[] arr = CameraRotation.Split(',');
-            float x = float.Parse(arr[0]);
-            float y = float.Parse(arr[1]);
-            float z = float.Parse(arr[2]);
+            float x = float.Parse(arr[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(arr[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(arr[2], CultureInfo.InvariantCulture);
             cameraRotation = new Vector3(x, y, z);
         }
         return cameraRotation;
@@ -78,9 +79,9 @@ public class StartPositionData
         if (playerPos == Vector3.zero)
         {
             string[] arr = RolePosition.Split(',');
-            float x = float.Parse(arr[0]);
-            float y = float.Parse(arr[1]);
-            float z = float.Parse(arr[2]);
+            float x = float.Parse(arr[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(arr[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(arr[2], CultureInfo.InvariantCulture);
             playerPos = new Vector3(x, y, z);
         }
         return playerPos;
@@ -96,9 +97,9 @@ public class StartPositionData
         if (lightRotation == Vector3.zero)
         {
             string[] arr = LightRotation.Split(',');
-            float x = float.Parse(arr[0]);
-            float y = float.Parse(arr[1]);
-            float z = float.Parse(arr[2]);
+            float x = float.Parse(arr[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(arr[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(arr[2], CultureInfo.InvariantCulture);
             lightRotation = new Vector3(x, y, z);
         }
         return lightRotation;
@@ -114,9 +115,9 @@ public class StartPositionData
         if (cameraEndPosition == Vector3.zero)
         {
             string[] arr = CameraEndPosition.Split(',');
-            float x = float.Parse(arr[0]);
-            float y = float.Parse(arr[1]);
-            float z = float.Parse(arr[2]);
+            float x = float.Parse(arr[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(arr[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(arr[2], CultureInfo.InvariantCulture);
             cameraEndPosition = new Vector3(x, y, z);
         }
         return cameraEndPosition;

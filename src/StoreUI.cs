@@ -63,9 +63,8 @@ public class StoreUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Seeds every UnlockType 5 item into the owned lists when either list is empty. If only one
-	/// list is empty, the non-empty one can get duplicate ids, because nothing here checks
-	/// Contains.
+	/// Seeds every UnlockType 5 item into the owned lists when either list is empty; an id a list
+	/// already holds is not added again.
 	/// </summary>
 	private void AddDefaultSkin(){
 
@@ -76,11 +75,11 @@ public class StoreUI : MonoBehaviour {
 				// KeyNotFoundException.
 				SkinData skinData = GameCache.GetInstance ().SkinData [i + 1];
 				if (skinData.UnlockType == 5) {
-					if (skinData.Type == 1) {
+					if (skinData.Type == 1 && !GameAccountCahche.GetInstance ().GameCacheInfo.SkinList.Contains (skinData.id)) {
 						D.Log ("添加默认皮肤：" + skinData.id);
 						GameAccountCahche.GetInstance ().GameCacheInfo.SkinList.Add (skinData.id);
 					}
-					if (skinData.Type == 2) {
+					if (skinData.Type == 2 && !GameAccountCahche.GetInstance ().GameCacheInfo.TailEffectList.Contains (skinData.id)) {
 						D.Log ("添加默认尾巴：" + skinData.id);
 						GameAccountCahche.GetInstance ().GameCacheInfo.TailEffectList.Add (skinData.id);
 					}

@@ -113,6 +113,11 @@ public class JobTests : GameTest
         Assert.True(music.isPlaying);
         Assert.True(Profile.IsOpenMusic);
         Assert.True(Profile.IsOpenSound);
+        // A track that isn't there leaves the music without a clip; the next track still plays.
+        SoundManage.GetInstance().PlayMusic("Nothing");
+        SoundManage.GetInstance().PlayMusic("BackGround_Game");
+        Assert.Equal("BackGround_Game", music.clip.name);
+        Assert.True(music.isPlaying);
     }
 
     [Fact]
@@ -201,7 +206,8 @@ public class JobTests : GameTest
         Assert.Equal("+2", All<ExpTipsUI>().Single().Exp.text);
         Assert.Contains(SoundManage.GetInstance().SoundList, s => s.Name == "Bite" && s.Sound.isPlaying);
         Engine.Run(0.5f);
-        Assert.InRange(Main.transform.position.z, 2, 3);
+        Assert.InRange(Main.transform.position.z, 3, 4);
+        Assert.Equal(PlayerControl.Instance.speed, Main.GetComponent<Rigidbody>().velocity.z, 3);
         Assert.Equal(new[] { "Building_Wall", "Building_Roof" }, Building().Select(m => m.name));
 
         Input.SetAxis("Vertical", 0);
@@ -213,10 +219,22 @@ public class JobTests : GameTest
         Assert.True(Main.transform.position.x < x - 1);
         Input.SetMouse(Vector3.zero, false);
         Engine.Frame();
+        // Only the walk area counts as ground under the player, not a flat object lying on it.
+        GameObject mat = new GameObject("Mat");
+        mat.AddComponent<BoxCollider>().size = new Vector3(4, 0.1f, 4);
+        mat.transform.position = Main.transform.position;
+        Input.SetAxis("Horizontal", 1);
+        Engine.Frame();
+        Assert.Equal(PlayerControl.Instance.speed * PlayerControl.Instance.CompensationValue, Main.GetComponent<Rigidbody>().velocity.x, 3);
+        Input.SetAxis("Horizontal", 0);
+        UnityEngine.Object.Destroy(mat);
+        Engine.Frame();
 
         Vector3 head = Camera.main.WorldToScreenPoint(Main.transform.Find("HeadPath").position);
         Assert.Equal(new Vector3(head.x, head.y, 0), Main.NameObj.transform.position);
         Assert.All(PM.OtherPlayerList, b => Assert.Equal(1, ((OtherPlayer)b).MarkObj.GetComponent<CanvasGroup>().alpha));
+        Vector3 toBot = Camera.main.WorldToScreenPoint(PM.OtherPlayerList[0].transform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        Assert.True((new Vector3(toBot.x, toBot.y, 0).normalized - ((OtherPlayer)PM.OtherPlayerList[0]).MarkObj.transform.up).magnitude < 0.01f);
         PM.OtherPlayerList[0].transform.position = Main.transform.position + new Vector3(3, 0, 3);
         Engine.Frame();
         Assert.Equal(0, ((OtherPlayer)PM.OtherPlayerList[0]).MarkObj.GetComponent<CanvasGroup>().alpha);
@@ -264,6 +282,16 @@ public class JobTests : GameTest
         bots.First(b => b != murder).transform.position = murder.transform.position + new Vector3(0, 0, 6);
         Engine.Frame();
         Assert.Equal((Main.transform.position.x, Main.transform.position.z), (Goal<MurderAI>().x, Goal<MurderAI>().z));
+
+        // A role prefab without a CapsuleCollider still gives a bot; with no ground near the player it starts at the player's start.
+        UnityEngine.Object.Destroy(Resources.Load<GameObject>("Model/Role_1").GetComponent<CapsuleCollider>());
+        Engine.Frame();
+        OtherPlayer extra = OtherPlayer.CreateOtherPlayer(Tables.ModelData[1], Tables.BotAIData[1]);
+        Assert.InRange(extra.transform.position.x, -20, 20);
+        Assert.Null(extra.GetComponent<CapsuleCollider>());
+        Find("Scene/Map").SetActive(false);
+        extra = OtherPlayer.CreateOtherPlayer(Tables.ModelData[1], Tables.BotAIData[1]);
+        Assert.Equal(CreateGame.Instance.CurStartPosData.GetPlayerPosition(), extra.transform.position);
     }
 
     [Fact]
@@ -458,6 +486,13 @@ public class JobTests : GameTest
         Assert.Equal(new Vector3(1, 2, 3), Find("Scene/Food").GetComponentsInChildren<ModelInfo>()[0].PathList.Single().position);
         Assert.Null(ModelInfo.Create(new Info { ModelName = "Nothing" }));
         Assert.Contains("ERROR", Log.ToString());
+
+        // Start configs keep '.' decimals on a device whose culture writes decimals with ','.
+        var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        System.Globalization.CultureInfo.CurrentCulture = comma;
+        Assert.Equal(new Vector3(0, 30.5f, -30), new StartPositionData { CameraPosition = "0,30.5,-30" }.GetCameraPosition());
     }
 
     [Fact]

@@ -67,6 +67,15 @@ public class RuleTests : GameTest
         Engine.Frame();
         Assert.False(small);
         Assert.Equal(7, Main._CurExp);
+        // A large item (ExpId from EatID up) that only a few probes touch is not eaten.
+        Tables.ExpData[ConstData.EatID] = new ExpData { id = ConstData.EatID, Level = 1, Exp = 50 };
+        GameObject large = Food(1);
+        large.GetComponent<ModelInfo>().ExpId = ConstData.EatID;
+        large.transform.position = Main.transform.Find("EatArea/Probe_9").position + new Vector3(0.3f, -0.25f, 0.3f);
+        Engine.Frame();
+        Assert.True(large);
+        Assert.Equal(7, Main._CurExp);
+        large.transform.position = new Vector3(40, 0, -40);
 
         GameObject bot = PM.OtherPlayerList[0].gameObject;
         Assert.Equal("bounce", Meet(bot));
@@ -118,6 +127,16 @@ public class RuleTests : GameTest
         Assert.Empty(PM.eatOffObj);
         Engine.Frame();
         Assert.True(bot.NameObj && bot.NameObj.activeSelf);
+
+        // A bot eaten while its agent is off the navmesh is still a bot, not the player.
+        BasePlayer off = PM.OtherPlayerList[1];
+        off.GetComponent<BaseAI>().navMesh.enabled = false;
+        Assert.Equal("eat", Meet(off.gameObject));
+        Assert.Equal(0, Main.DeadNum);
+        Assert.Null(GameObject.Find("Canvas/UI_Waiting(Clone)"));
+        Assert.False(off.GetComponent<BaseAI>().isAlive);
+        RunUntil(() => off.gameObject.activeSelf, 5);
+        Assert.True(off.GetComponent<BaseAI>().isAlive);
     }
 
     [Fact]
