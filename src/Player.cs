@@ -289,9 +289,6 @@ public class Player : BasePlayer
                     {
                         EatOrPush(obj, GameCache.GetInstance().ExpData[modelInfo.ExpId].Exp);
                     }
-                    else if (_CurLevel >= GameCache.GetInstance().ExpData[modelInfo.ExpId].Level)
-                    {
-                    }
                     else if (_CurLevel < GameCache.GetInstance().ExpData[modelInfo.ExpId].Level - 1)
                     {
                         EatOrPush(obj);

@@ -81,7 +81,7 @@ public class PlayerPosMarkUI : MonoBehaviour
                             Mathf.Clamp(EnemyMarkRect.anchoredPosition.y, -CanvasRect.rect.height / 2 + Offset, CanvasRect.rect.height / 2 - Offset)
                                           );
             //计算UI旋转的方向：从画布中心指向目标
-            EnemyMarkRect.up = ConstData.WorldToUIPoint(transform.parent.GetComponent<Canvas>(), Target.transform) - CanvasRect.position;
+            EnemyMarkRect.up = (Vector3)TempPos - CanvasRect.position;
         }
     }
 

@@ -63,7 +63,8 @@ public class RuleTests : GameTest
         GameObject small = Food(1);
         Main.transform.position = new Vector3(-20, 0, -30);
         Engine.Frame();
-        small.transform.position = Main.transform.Find("EatArea/Probe_9").position + new Vector3(0.3f, -0.25f, 0.3f);
+        Vector3 brush = Main.transform.Find("EatArea/Probe_9").position + new Vector3(0.3f, -0.25f, 0.3f);
+        small.transform.position = brush;
         Engine.Frame();
         Assert.False(small);
         Assert.Equal(7, Main._CurExp);
@@ -71,7 +72,7 @@ public class RuleTests : GameTest
         Tables.ExpData[ConstData.EatID] = new ExpData { id = ConstData.EatID, Level = 1, Exp = 50 };
         GameObject large = Food(1);
         large.GetComponent<ModelInfo>().ExpId = ConstData.EatID;
-        large.transform.position = Main.transform.Find("EatArea/Probe_9").position + new Vector3(0.3f, -0.25f, 0.3f);
+        large.transform.position = brush;
         Engine.Frame();
         Assert.True(large);
         Assert.Equal(7, Main._CurExp);
