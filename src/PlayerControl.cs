@@ -10,13 +10,13 @@ public class PlayerControl : MonoBehaviour
     private CharacterController PlayerCC;
     private Rigidbody PlayerR;
 
-    public GameObject camer;
-    public Vector3 CameraOffetPos;
+    public GameObject CameraObj;
+    public Vector3 CameraOffsetPos;
 
     /// <summary>
     /// 相机是否已经偏移了
     /// </summary>
-    private bool IsCaneMove;
+    private bool IsCameraOffset;
 
     /// <summary>
     /// 移动速度
@@ -57,7 +57,7 @@ public class PlayerControl : MonoBehaviour
         PlayerCC = transform.GetComponent<CharacterController>();
 
         PlayerR = gameObject.GetComponent<Rigidbody>();
-        camer = Camera.main.gameObject;
+        CameraObj = Camera.main.gameObject;
 
         // The model's yaw is matched to the start camera so that input directions line up with the
         // screen.
@@ -90,17 +90,17 @@ public class PlayerControl : MonoBehaviour
             {
                 AddForceInterval += Time.deltaTime;
 
-                if (!IsCaneMove)
+                if (!IsCameraOffset)
                 {
                     // The camera offset is captured once per game start and reset when the game
                     // stops.
-                    CameraOffetPos = camer.transform.position - transform.position;
-                    IsCaneMove = true;
+                    CameraOffsetPos = CameraObj.transform.position - transform.position;
+                    IsCameraOffset = true;
                 }
 
                 // 获取相机对象前方向，相机会跟随player所在位置
-                Vector3 vForward = camer.transform.TransformDirection(Vector3.forward);
-                Vector3 vRight = camer.transform.TransformDirection(Vector3.right);
+                Vector3 vForward = CameraObj.transform.TransformDirection(Vector3.forward);
+                Vector3 vRight = CameraObj.transform.TransformDirection(Vector3.right);
 
                 vForward.y = 0;
                 // Forward is derived from the camera's right vector so it stays level on the
@@ -109,9 +109,9 @@ public class PlayerControl : MonoBehaviour
                 vForward.z = vRight.x;
 
                 //获取玩家水平移动
-                float vInput = Input.GetAxis("Horizontal");
+                float horizontal = Input.GetAxis("Horizontal");
                 //获取玩家竖直移动
-                float hInput = Input.GetAxis("Vertical");
+                float vertical = Input.GetAxis("Vertical");
 
                 if (Input.GetMouseButton(0))
                 {
@@ -126,11 +126,9 @@ public class PlayerControl : MonoBehaviour
                         // A drag of one sixth of the screen gives full input. For example, on a
                         // 1080 px high screen, 180 px gives 1.0. Longer drags are clamped on a Way
                         // surface but only normalized elsewhere.
-                        float hor = (Input.mousePosition.y - MouseStartPos.y) / (Screen.height / 6);
-                        hInput = hor;
+                        vertical = (Input.mousePosition.y - MouseStartPos.y) / (Screen.height / 6);
 
-                        float ver = (Input.mousePosition.x - MouseStartPos.x) / (Screen.width / 6);
-                        vInput = ver;
+                        horizontal = (Input.mousePosition.x - MouseStartPos.x) / (Screen.width / 6);
                     }
                 }
                 else
@@ -139,12 +137,12 @@ public class PlayerControl : MonoBehaviour
                 }
 
                 //计算玩家的最终方向
-                Vector3 tempOrientation = vForward * hInput + vRight * vInput;
+                Vector3 tempOrientation = vForward * vertical + vRight * horizontal;
 
                 RaycastHit hit;
                 Vector3 pos = transform.position;
                 pos.y += 0.1f;
-                float offect = 1;
+                float speedUpRate = 1;
                 if (Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity, LayerMask.GetMask("WalkArea")))
                 {
                     if (hit.transform.gameObject.tag == "Way")
@@ -159,7 +157,7 @@ public class PlayerControl : MonoBehaviour
                                 if (hit.transform.name == CreateGame.Instance.CurStartPosData.GetSpeedUpList()[i])
                                 {
                                     tempOrientation.y *= 3;
-                                    offect = 1.8f;
+                                    speedUpRate = 1.8f;
                                 }
                             }
                         }
@@ -170,13 +168,13 @@ public class PlayerControl : MonoBehaviour
                             {
                                 if (hit.transform.name == CreateGame.Instance.CurStartPosData.GetSpeedUpList()[i])
                                 {
-                                    offect = 1.8f;
+                                    speedUpRate = 1.8f;
                                 }
                             }
                         }
                         // Only X gets the compensation and speed-up boost: 1.6 * 1.8 = 2.88 times
                         // the clamped input.
-                        tempOrientation.x = Mathf.Clamp(tempOrientation.x, -1f, 1f) * CompensationValue * offect;
+                        tempOrientation.x = Mathf.Clamp(tempOrientation.x, -1f, 1f) * CompensationValue * speedUpRate;
                         tempOrientation.z = Mathf.Clamp(tempOrientation.z, -1f, 1f);
                         tempOrientation.y = Mathf.Clamp(tempOrientation.y, -1f, 1f);
                         tempOrientation = speed * tempOrientation;
@@ -198,17 +196,17 @@ public class PlayerControl : MonoBehaviour
 
                 OldY = (float)Math.Round(transform.localPosition.y, 3);
                 Vector3 lookAt = transform.position;
-                lookAt.z += hInput;
-                lookAt.x += vInput;
+                lookAt.z += vertical;
+                lookAt.x += horizontal;
                 transform.LookAt(lookAt);
 
             }
 
-            camer.transform.position = transform.position + CameraOffetPos;
+            CameraObj.transform.position = transform.position + CameraOffsetPos;
         }
         else
         {
-            IsCaneMove = false;
+            IsCameraOffset = false;
         }
     }
 
