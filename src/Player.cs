@@ -50,7 +50,7 @@ public class Player : BasePlayer
     /// Last time the collision sound was forced to play, so overlapping bumps trigger it at most
     /// once every 0.2 seconds.
     /// </summary>
-    private System.DateTime StartTime = System.DateTime.UtcNow;
+    private System.DateTime LastCollisionSoundTime = System.DateTime.UtcNow;
 
     /// <summary>
     /// 随机出生位置
@@ -129,21 +129,21 @@ public class Player : BasePlayer
             curMouthEffect
         };
         //处理一下再传，因为curID有可能是-1（拿不到的情况下）
-        List<int> tep = new List<int>();
+        List<int> lessThanZeroList = new List<int>();
         // IDs of zero or less are collected first and removed in a second pass, so the list is
         // never changed while foreach is walking it. For example {5,-1,-1} becomes {5}.
         foreach (var item in ids)
         {
             if (item <= 0)
             {
-                tep.Add(item);
+                lessThanZeroList.Add(item);
             }
         }
-        for (int i = 0; i < tep.Count; i++)
+        for (int i = 0; i < lessThanZeroList.Count; i++)
         {
-            if (tep[i] <= 0)
+            if (lessThanZeroList[i] <= 0)
             {
-                ids.Remove(tep[i]);
+                ids.Remove(lessThanZeroList[i]);
             }
         }
         //数量不等于0才能替换外观
@@ -153,10 +153,10 @@ public class Player : BasePlayer
         }
     }
 
-    private int PropID(List<int> isExist, int curID, int defaultID)
+    private int PropID(List<int> existIds, int curID, int defaultID)
     {
         int id = 0;
-        if (isExist.Contains(curID))
+        if (existIds.Contains(curID))
         {
             id = curID;
         }
@@ -339,7 +339,7 @@ public class Player : BasePlayer
             string killTips = string.Empty;
             if (_MouthObj)
             {
-                GameObject obj = Instantiate(_MouthObj) as GameObject;
+                GameObject obj = Instantiate(_MouthObj);
                 Vector3 pos = target.transform.position;
                 // The mouth effect is placed at the target's ground position, raised to half the
                 // player's height.
@@ -414,14 +414,12 @@ public class Player : BasePlayer
             }
             if (!have)
             {
-                System.DateTime timeSpan = System.DateTime.UtcNow;
-                
                 // When every "Collision" source is busy, a new one is allowed only after 0.2
                 // seconds, so a run of bumps does not stack sounds.
-                if ((timeSpan - StartTime).TotalSeconds > 0.2)
+                if ((System.DateTime.UtcNow - LastCollisionSoundTime).TotalSeconds > 0.2)
                 {
                     SoundManage.GetInstance().PlayerSound(target, "Collision", false);
-                    StartTime = System.DateTime.UtcNow;
+                    LastCollisionSoundTime = System.DateTime.UtcNow;
                 }
             }
             // 碰撞到非移动物体时让玩家反弹
@@ -463,10 +461,10 @@ public class Player : BasePlayer
             }
 
             //使用OverlapBox检测GC碰撞体碰撞到的对象，这里是通过角度来判断碰撞盒是在哪个轴上旋转
-            Collider[] target = Physics.OverlapBox(item.transform.position, scale, Quaternion.identity);
-            foreach (var subItem in target)
+            Collider[] colliders = Physics.OverlapBox(item.transform.position, scale, Quaternion.identity);
+            foreach (var collider in colliders)
             {
-                GameObject tmpObj = subItem.gameObject;
+                GameObject tmpObj = collider.gameObject;
                 ModelInfo modelInfo = tmpObj.GetComponent<ModelInfo>();
                 // Objects with ModelInfo count only when IsEat is set. Other objects count only if
                 // they are listed rivals or AirWall-tagged children of AirWallParent.
@@ -492,8 +490,8 @@ public class Player : BasePlayer
                     // 检测是否是要碰撞的玩家
                     for (int ii = 0; ii < PlayerManage.GetInstance().OtherPlayerList.Count; ii++)
                     {
-                        var subItem2 = PlayerManage.GetInstance().OtherPlayerList[ii];
-                        if (subItem2 && tmpObj == subItem2.gameObject)
+                        var otherPlayer = PlayerManage.GetInstance().OtherPlayerList[ii];
+                        if (otherPlayer && tmpObj == otherPlayer.gameObject)
                         {
                             if (colliderTarget.ContainsKey(tmpObj))
                             {
