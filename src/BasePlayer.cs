@@ -9,14 +9,14 @@ public class BasePlayer : MonoBehaviour
     public int _OldExp;
     public int _CurLevel = 1;
     public int _OldLevel = 1;
-    public ModelData _CurModeData;
+    public ModelData _CurModelData;
     public SkinData _CurTailData;
     public GameObject _TailObj;
     public SkinData _CurMouthData;
     public GameObject _MouthObj;
     public int EatPlayerNum;
     public int DeadNum;
-    public string HexColro;
+    public string HexColor;
     public int ColorOffset;
     public int NameColorIndex;//第几个颜色，调试
     public GameObject NameObj;//头顶名字ui
@@ -44,7 +44,7 @@ public class BasePlayer : MonoBehaviour
     //初始化质量、大小和碰撞体
     public virtual void Init(ModelData modelData)
     {
-        _CurModeData = modelData;
+        _CurModelData = modelData;
         // RoleData is keyed by level starting at 1, so _CurLevel must be a valid key before Init
         // runs.
         RoleData roleData = GameCache.GetInstance().RoleData[_CurLevel];
@@ -194,20 +194,20 @@ public class BasePlayer : MonoBehaviour
     //头顶字体的颜色
     private void SetNameColor(string hexColor)
     {
-        HexColro = hexColor;
+        HexColor = hexColor;
         // Each other player already using the same hex colour sets the offset to its own offset
         // plus 30, so the last match in the list decides the result.
         for (int i = 0; i < PlayerManage.GetInstance().OtherPlayerList.Count; i++)
         {
             if (PlayerManage.GetInstance().OtherPlayerList[i].gameObject != gameObject)
             {
-                if (PlayerManage.GetInstance().OtherPlayerList[i].HexColro == HexColro)
+                if (PlayerManage.GetInstance().OtherPlayerList[i].HexColor == HexColor)
                 {
                     ColorOffset = PlayerManage.GetInstance().OtherPlayerList[i].ColorOffset + 30;
                 }
             }
         }
-        NameColor = ConstData.HexToColor(HexColro);
+        NameColor = ConstData.HexToColor(HexColor);
         float maxColor = 0;
         maxColor = Mathf.Max(NameColor.r, NameColor.g);
         maxColor = Mathf.Max(maxColor, NameColor.b);
