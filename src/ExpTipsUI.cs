@@ -38,7 +38,7 @@ public class ExpTipsUI : MonoBehaviour
             Exp.color = new Color(238 / 255f, 207 / 255f, 27 / 255f);
             DurationFloat = 1.0f;
             AbsoluteOffsetFloat = 0.4f;
-            SoundManage.GetInstance().PlayerSound(gameObject, "LeverUp");
+            SoundManage.GetInstance().PlaySound(gameObject, "LeverUp");
         }
         else if (killStr != string.Empty)
         {

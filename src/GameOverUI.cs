@@ -25,7 +25,7 @@ public class GameOverUI : MonoBehaviour
             TempRT.sizeDelta = new Vector2(740, 594.27f);
         }
 
-        SoundManage.GetInstance().PlayerSound(gameObject, "End");
+        SoundManage.GetInstance().PlaySound(gameObject, "End");
         ContinueBtn.onClick.AddListener(OnClickContinue);
     }
 
@@ -36,7 +36,7 @@ public class GameOverUI : MonoBehaviour
     {
         ADSVideo.Instance.ShowRewardBasedVideo();
 
-        SoundManage.GetInstance().PlayerSound(ContinueBtn.gameObject, "Click1");
+        SoundManage.GetInstance().PlaySound(ContinueBtn.gameObject, "Click1");
         LoadingUI.LoadScene("Game");
     }
 

@@ -357,7 +357,7 @@ public class Player : BasePlayer
             {
                 if (SoundManage.GetInstance().SoundList[i].Name == "Bite" && !SoundManage.GetInstance().SoundList[i].Sound.isPlaying)
                 {
-                    SoundManage.GetInstance().PlayerSound(target, "Bite", false);
+                    SoundManage.GetInstance().PlaySound(target, "Bite", false);
                     have = true;
                     break;
                 }
@@ -366,7 +366,7 @@ public class Player : BasePlayer
             // sound.
             if (!have)
             {
-                SoundManage.GetInstance().PlayerSound(target, "Bite", false);
+                SoundManage.GetInstance().PlaySound(target, "Bite", false);
             }
 
             Color color = Color.white;
@@ -407,7 +407,7 @@ public class Player : BasePlayer
             {
                 if (SoundManage.GetInstance().SoundList[i].Name == "Collision" && !SoundManage.GetInstance().SoundList[i].Sound.isPlaying)
                 {
-                    SoundManage.GetInstance().PlayerSound(target, "Collision", false);
+                    SoundManage.GetInstance().PlaySound(target, "Collision", false);
                     have = true;
                     break;
                 }
@@ -418,7 +418,7 @@ public class Player : BasePlayer
                 // seconds, so a run of bumps does not stack sounds.
                 if ((System.DateTime.UtcNow - LastCollisionSoundTime).TotalSeconds > 0.2)
                 {
-                    SoundManage.GetInstance().PlayerSound(target, "Collision", false);
+                    SoundManage.GetInstance().PlaySound(target, "Collision", false);
                     LastCollisionSoundTime = System.DateTime.UtcNow;
                 }
             }

@@ -41,7 +41,7 @@ public class SetUI : MonoBehaviour {
     public void OnClose()
     {
         // The click sound plays before the panel is destroyed.
-        SoundManage.GetInstance().PlayerSound(this.gameObject, "Click1", false);
+        SoundManage.GetInstance().PlaySound(this.gameObject, "Click1", false);
         Destroy(this.gameObject);
     }
 
@@ -74,7 +74,7 @@ public class SetUI : MonoBehaviour {
             GameAccountCahche.GetInstance().GameCacheInfo.IsOpenSound = true;
             SoundManage.GetInstance().PlayMusic("BackGround_Game");
             // The flags are set before playing, so the confirming click can be heard.
-            SoundManage.GetInstance().PlayerSound(this.gameObject, "Click1", false);
+            SoundManage.GetInstance().PlaySound(this.gameObject, "Click1", false);
             if (ConstData.IsUseSDK)
             {
                 Dictionary<string, string> _TraceMusicInfo2 = new Dictionary<string, string>();

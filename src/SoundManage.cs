@@ -95,7 +95,7 @@ public class SoundManage : MonoBehaviour
     /// </summary>
     /// <param name="target">控制物体</param>
     /// <param name="soundName">音效名称</param>
-    public void PlayerSound(GameObject target, string soundName, bool is3D = false)
+    public void PlaySound(GameObject target, string soundName, bool is3D = false)
     {
         if (!GameAccountCahche.GetInstance().GameCacheInfo.IsOpenSound)
         {
@@ -104,7 +104,7 @@ public class SoundManage : MonoBehaviour
 
         // Reuses a pooled source with the same name that has finished playing; the pool only grows
         // when every source of that name is busy.
-        bool isExit = false;
+        bool isExist = false;
         for (int i = 0; i < SoundList.Count; i++)
         {
             if (SoundList[i].Name == soundName && !SoundList[i].Sound.isPlaying)
@@ -120,12 +120,12 @@ public class SoundManage : MonoBehaviour
                     SoundList[i].Sound.spatialBlend = 0.0f;
                 }
                 SoundList[i].Sound.Play();
-                isExit = true;
+                isExist = true;
                 break;
             }
         }
 
-        if (!isExit)
+        if (!isExist)
         {
             SoundInfo TempInfo = new SoundInfo();
             TempInfo.Name = soundName;

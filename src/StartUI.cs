@@ -333,7 +333,7 @@ public class StartUI : MonoBehaviour{
 
     void OnClickADS()
     {
-        SoundManage.GetInstance().PlayerSound(this.gameObject, "Click1", false);
+        SoundManage.GetInstance().PlaySound(this.gameObject, "Click1", false);
         Dictionary<string, string> tracelist = new Dictionary<string, string>();
         if (ConstData.IsUseSDK)
         {
@@ -353,7 +353,7 @@ public class StartUI : MonoBehaviour{
             AppsFlyer.trackRichEvent("Click_Set", tracelist);
         }
 
-        SoundManage.GetInstance().PlayerSound(this.gameObject, "Click1", false);
+        SoundManage.GetInstance().PlaySound(this.gameObject, "Click1", false);
         GameObject _OpenUI = Instantiate(Resources.Load("Prefab/UI_Setting")) as GameObject;
         if (_OpenUI)
         {
@@ -368,7 +368,7 @@ public class StartUI : MonoBehaviour{
 
     void OnClickStart()
     {
-        SoundManage.GetInstance().PlayerSound(this.gameObject, "Click1", false);
+        SoundManage.GetInstance().PlaySound(this.gameObject, "Click1", false);
         if (_PlayerName.text != OldName && 
             _PlayerName.text != string.Empty &&
             ConstData.IsUseSDK)
@@ -409,7 +409,7 @@ public class StartUI : MonoBehaviour{
 
         // The menu's other content is hidden while the store is open. ShowStartUI restores it.
         Other.SetActive(false);
-        SoundManage.GetInstance().PlayerSound(this.gameObject, "Click1", false);
+        SoundManage.GetInstance().PlaySound(this.gameObject, "Click1", false);
         GameObject _OpenUI = Instantiate(Resources.Load("Prefab/UI_Store")) as GameObject;
         if (_OpenUI)
         {

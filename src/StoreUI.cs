@@ -89,7 +89,7 @@ public class StoreUI : MonoBehaviour {
 	}
 
 	private void OnClickSkin(){
-		SoundManage.GetInstance().PlayerSound (this.gameObject, "Click1", false);
+		SoundManage.GetInstance().PlaySound (this.gameObject, "Click1", false);
 		// Repeated clicks on the active tab do nothing; OnClickTail clears this flag so the tab
 		// can be rebuilt later.
 		if (isSkinShow) {
@@ -204,7 +204,7 @@ public class StoreUI : MonoBehaviour {
 	}
 
 	private void OnClickTail(){
-		SoundManage.GetInstance().PlayerSound (this.gameObject, "Click1", false);
+		SoundManage.GetInstance().PlaySound (this.gameObject, "Click1", false);
 		if (isTailShow) {
 			return;
 		}
@@ -297,7 +297,7 @@ public class StoreUI : MonoBehaviour {
 	/// instantiated again to reopen.
 	/// </summary>
 	private void OnClose(){
-		SoundManage.GetInstance().PlayerSound (this.gameObject, "Click1", false);
+		SoundManage.GetInstance().PlaySound (this.gameObject, "Click1", false);
 		this.ClearChildObj ();
 		this.HideStoreUI ();
 		Destroy (this.gameObject);

@@ -71,16 +71,16 @@ public class Transparent : MonoBehaviour
             List<GameObject> TempList = new List<GameObject>();
             foreach (GameObject obj in OriginalMaterialDic.Keys)
             {
-                bool isExit = false;
+                bool isExist = false;
                 for (int i = 0; i < Hit.Count; i++)
                 {
                     if (obj == Hit[i].transform.gameObject)
                     {
-                        isExit = true;
+                        isExist = true;
                         break;
                     }
                 }
-                if (!isExit)
+                if (!isExist)
                 {
                     TempList.Add(obj);
                 }
