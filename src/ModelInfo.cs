@@ -143,22 +143,22 @@ public class ModelInfo : MonoBehaviour
 
         parentTra = GameObject.Find("Scene").transform;
 
-        Transform t = null;
+        Transform parent = null;
         if (modelInfo.Parent != "Scene")
         {
-            bool b = false;
+            bool isFound = false;
             for (int i = 0; i < parentTra.childCount; i++)
             {
                 Transform tempTra = parentTra.GetChild(i);
                 if (tempTra.name == modelInfo.Parent && tempTra.GetComponent<ParentObjInfo>().UUId == modelInfo.ParentUUId)
                 {
-                    b = true;
-                    t = tempTra;
+                    isFound = true;
+                    parent = tempTra;
                     break;
                 }
             }
 
-            if (!b)
+            if (!isFound)
             {
                 GameObject g = new GameObject();
                 InitBaseInfo(g.transform, modelInfo.Parent, false,
@@ -167,12 +167,12 @@ public class ModelInfo : MonoBehaviour
                     new Vector3((float)modelInfo.PScaleX, (float)modelInfo.PScaleY, (float)modelInfo.PScaleZ),
                     parentTra);
                 g.AddComponent<ParentObjInfo>().UUId = modelInfo.ParentUUId;
-                t = g.transform;
+                parent = g.transform;
             }
         }
         else
         {
-            t = parentTra;
+            parent = parentTra;
         }
 
         IsEat = modelInfo.IsEat;
@@ -186,7 +186,7 @@ public class ModelInfo : MonoBehaviour
          new Vector3((float)modelInfo.PosX, (float)modelInfo.PosY, (float)modelInfo.PosZ),
          new Vector3((float)modelInfo.RotX, (float)modelInfo.RotY, (float)modelInfo.RotZ),
          new Vector3((float)modelInfo.ScaleX, (float)modelInfo.ScaleY, (float)modelInfo.ScaleZ),
-         t, modelInfo.IsBoxCollider);
+         parent, modelInfo.IsBoxCollider);
 
         for (int i = 0; i < modelInfo.PathList.Count; i++)
         {

@@ -24,11 +24,11 @@ public class OtherPlayer : BasePlayer
 
         // Every child of the eat area starts inactive and is kept in botColliderList for the AI
         // scripts to switch on.
-        GameObject botObj = transform.Find(ConstData.EatArea).gameObject;
-        for (int i = 0; i < botObj.transform.childCount; i++)
+        GameObject eatArea = transform.Find(ConstData.EatArea).gameObject;
+        for (int i = 0; i < eatArea.transform.childCount; i++)
         {
-            botObj.transform.GetChild(i).gameObject.SetActive(false);
-            botColliderList.Add(botObj.transform.GetChild(i).gameObject);
+            eatArea.transform.GetChild(i).gameObject.SetActive(false);
+            botColliderList.Add(eatArea.transform.GetChild(i).gameObject);
         }
     }
     void Start()
@@ -67,15 +67,15 @@ public class OtherPlayer : BasePlayer
             //拿到每一个配置的每一条内容
             SkinData skinData = GameCache.GetInstance().SkinData[i + 1];
             // Bots never get the skin, tail or mouth that the local player currently has equipped.
-            if (skinData.Type == 1 && skinData.id != GameAccountCahche.GetInstance().GameCacheInfo.CurSkin)
+            if (skinData.Type == SkinBType.BodySkin && skinData.id != GameAccountCahche.GetInstance().GameCacheInfo.CurSkin)
             {
                 modelSkinList.Add(skinData.id);
             }
-            if (skinData.Type == 2 && skinData.id != GameAccountCahche.GetInstance().GameCacheInfo.CurTailEffect)
+            if (skinData.Type == SkinBType.TailEffect && skinData.id != GameAccountCahche.GetInstance().GameCacheInfo.CurTailEffect)
             {
                 tailSkinList.Add(skinData.id);
             }
-            if (skinData.Type == 3 && skinData.id != GameAccountCahche.GetInstance().GameCacheInfo.CurMouthEffect)
+            if (skinData.Type == SkinBType.MouthEffect && skinData.id != GameAccountCahche.GetInstance().GameCacheInfo.CurMouthEffect)
             {
                 mouthSkinList.Add(skinData.id);
 
@@ -229,12 +229,11 @@ public class OtherPlayer : BasePlayer
         Vector2 maxPos = new Vector2(mainPlayerPos.x + CreateGame.Instance.CurStartPosData.AIRadius, mainPlayerPos.z + CreateGame.Instance.CurStartPosData.AIRadius);
         float positionX = Random.Range(minPos.x, maxPos.x);
         float positionZ = Random.Range(minPos.y, maxPos.y);
-        List<RaycastHit> hitList = new List<RaycastHit>();
         // The ray starts 200 units above the player's height and reaches 1000 units down, so
         // ground outside that span is missed.
-        Vector3 RayHitPoint = new Vector3(positionX, mainPlayerPos.y + 200, positionZ);
-        Ray ray = new Ray(RayHitPoint, -Vector3.up);
-        hitList = Physics.RaycastAll(ray, 1000).OrderBy(h => h.distance).ToList<RaycastHit>();
+        Vector3 rayStart = new Vector3(positionX, mainPlayerPos.y + 200, positionZ);
+        Ray ray = new Ray(rayStart, -Vector3.up);
+        List<RaycastHit> hitList = Physics.RaycastAll(ray, 1000).OrderBy(h => h.distance).ToList<RaycastHit>();
         Vector3 truePos = Vector3.zero;
         if (hitList.Count > 0)
         {

@@ -171,13 +171,13 @@ public class PlayerManage : MonoBehaviour
     {
         if (MainPlayer.gameObject.activeSelf)
         {
-            AudioListener player = Camera.main.gameObject.GetComponent<AudioListener>();
-            player.enabled = false;
+            AudioListener listener = Camera.main.gameObject.GetComponent<AudioListener>();
+            listener.enabled = false;
         }
         else
         {
-            AudioListener player = Camera.main.gameObject.GetComponent<AudioListener>();
-            player.enabled = true;
+            AudioListener listener = Camera.main.gameObject.GetComponent<AudioListener>();
+            listener.enabled = true;
         }
     }
 
@@ -230,15 +230,15 @@ public class PlayerManage : MonoBehaviour
     /// <summary>
     /// 进入激活状态
     /// </summary>
-    public void BotActivate(Timer obj)
+    public void BotActivate(Timer timer)
     {
-        if (!obj.obj)
+        if (!timer.obj)
         {
             return;
         }
-        D.Log("进入激活状态：" + obj.obj.name);
-        obj.obj.SetActive(true);
-        BaseAI aI = obj.obj.GetComponent<BaseAI>();
+        D.Log("进入激活状态：" + timer.obj.name);
+        timer.obj.SetActive(true);
+        BaseAI aI = timer.obj.GetComponent<BaseAI>();
         if (aI)
         {
             if (aI.navMesh.isOnNavMesh)
@@ -251,11 +251,11 @@ public class PlayerManage : MonoBehaviour
         {
             // The main player comes back at a random reborn point, while bots resume where they
             // were.
-            obj.obj.transform.position = obj.obj.GetComponent<Player>().GetRandomPosition();
+            timer.obj.transform.position = timer.obj.GetComponent<Player>().GetRandomPosition();
         }
 
-        eatOffObj.Remove(obj);
-        if (obj.obj == MainPlayer.gameObject)
+        eatOffObj.Remove(timer);
+        if (timer.obj == MainPlayer.gameObject)
         {
             MoveAudioListeners();
         }

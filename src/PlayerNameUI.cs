@@ -14,9 +14,9 @@ public class PlayerNameUI : MonoBehaviour
     /// Init runs right after the prefab is created, before Start, so Target and the child
     /// references are ready when Start reads them.
     /// </summary>
-    public void Init(GameObject traget)
+    public void Init(GameObject target)
     {
-        this.Target = traget;
+        this.Target = target;
         PlayerName = transform.Find("player_name").GetComponent<Text>();
         BackGround = transform.Find("BackGround").GetComponent<Image>();
         PlayerName.color = Target.GetComponent<BasePlayer>().NameColor;
@@ -68,12 +68,12 @@ public class PlayerNameUI : MonoBehaviour
     /// Caller owns the returned object. The tag is reparented to the UI canvas with scale reset to
     /// 1.
     /// </summary>
-    public static GameObject CreatePlayerNameUI(GameObject traget)
+    public static GameObject CreatePlayerNameUI(GameObject target)
     {
         GameObject obj = Instantiate(Resources.Load("Prefab/UI_CharacterUI")) as GameObject;
         obj.transform.SetParent(GameObject.Find(ConstData.UICanvas).transform);
         obj.transform.localScale = Vector3.one;
-        obj.GetComponent<PlayerNameUI>().Init(traget);
+        obj.GetComponent<PlayerNameUI>().Init(target);
         return obj;
     }
 }

@@ -77,9 +77,9 @@ public class SetUI : MonoBehaviour {
             SoundManage.GetInstance().PlaySound(this.gameObject, "Click1", false);
             if (ConstData.IsUseSDK)
             {
-                Dictionary<string, string> _TraceMusicInfo2 = new Dictionary<string, string>();
-                _TraceMusicInfo2.Add("Open_Music", "Open_Music_Sound");
-                AppsFlyer.trackRichEvent("Open_Music", _TraceMusicInfo2);
+                Dictionary<string, string> _TraceMusicInfo = new Dictionary<string, string>();
+                _TraceMusicInfo.Add("Open_Music", "Open_Music_Sound");
+                AppsFlyer.trackRichEvent("Open_Music", _TraceMusicInfo);
             }
         }
     }

@@ -33,8 +33,8 @@ public class ShowFPS : MonoBehaviour
                 if (!MessageUI.Instance)
                 {
                     //提示是否使用低清分辨率
-                    GameObject a = MessageUI.CreateMessageUI(GameCache.GetInstance().TipsData[13].Desc, GameCache.GetInstance().TipsData[14].Desc);
-                    a.GetComponent<MessageUI>().myOnClickOk = OnClickOk;
+                    GameObject messageObj = MessageUI.CreateMessageUI(GameCache.GetInstance().TipsData[13].Desc, GameCache.GetInstance().TipsData[14].Desc);
+                    messageObj.GetComponent<MessageUI>().myOnClickOk = OnClickOk;
                 }
                 // The flag is static and is set even if a message is already open, so the offer is
                 // made at most once per session.

@@ -110,7 +110,7 @@ public class StartPositionData
     /// </summary>
     /// <returns></returns>
     private Vector3 cameraEndPosition = Vector3.zero;
-    public Vector3 GetCamerMoveEndPos()
+    public Vector3 GetCameraMoveEndPos()
     {
         if (cameraEndPosition == Vector3.zero)
         {

@@ -57,13 +57,13 @@ public class StartUI : MonoBehaviour{
         _GradeName.color = ConstData.HexToColor(_data.ExpColor);
         ExpValue.text = GameAccountCahche.GetInstance().GameCacheInfo.CurGradingExp.ToString() + " / " + _data.ValueMax.ToString();
         // Float division gives the bar fill. 40 of 200 gives 0.2.
-        _GradeExp.fillAmount = (float)GameAccountCahche.GetInstance().GameCacheInfo.CurGradingExp/ (float)_data.ValueMax;
+        _GradeExp.fillAmount = (float)GameAccountCahche.GetInstance().GameCacheInfo.CurGradingExp/ _data.ValueMax;
         _GradeExp.color = ConstData.HexToColor(_data.ExpColor);
         _PlayerName.text = GameAccountCahche.GetInstance().GameCacheInfo.Name;
         OldName = _PlayerName.text;
         _GradeImage.sprite = Resources.Load(_data.Resource, typeof(Sprite)) as Sprite;
         _ADSBtn.gameObject.SetActive(GameAccountCahche.GetInstance().GameCacheInfo.IsShowADS);
-        if((float)Screen.width / (float)Screen.height == 0.75f)
+        if((float)Screen.width / Screen.height == 0.75f)
         {
             _StartBtn.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
             _SkinBtn.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
@@ -307,11 +307,11 @@ public class StartUI : MonoBehaviour{
             // whether the press is on RotArea.
             Vector3 _target = UICamera.ScreenToWorldPoint( Input.mousePosition);
             Ray ray = new Ray(_target,Vector3.forward);
-            RaycastHit[] hitResuilt = Physics.RaycastAll(ray,1000f,LayerMask.GetMask("UI"));
+            RaycastHit[] hitResult = Physics.RaycastAll(ray,1000f,LayerMask.GetMask("UI"));
             bool isFindTarget = false;
-            for (int i = 0; i < hitResuilt.Length; ++i)
+            for (int i = 0; i < hitResult.Length; ++i)
             {
-                if (hitResuilt[i].collider.gameObject == RotArea.gameObject)
+                if (hitResult[i].collider.gameObject == RotArea.gameObject)
                 {
                     isFindTarget = true;
                 }
