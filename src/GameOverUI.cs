@@ -18,7 +18,7 @@ public class GameOverUI : MonoBehaviour
     {
         // Exact float equality, so only a precise 4:3 screen such as 1024x768 gets the adjusted
         // scroll-view layout.
-        if ((float)Screen.width / (float)Screen.height == 0.75f)
+        if ((float)Screen.width / Screen.height == 0.75f)
         {
             RectTransform TempRT = transform.Find("Scroll View").GetComponent<RectTransform>();
             TempRT.transform.localPosition = new Vector3(8.089966f, -463.74f, 0);

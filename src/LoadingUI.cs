@@ -24,8 +24,8 @@ public class LoadingUI : BaseUI
 
     private void Awake()
     {
-        GameCache TempTC = GameCache.GetInstance();
-        UIManage TempUIM = UIManage.GetInstance();
+        GameCache.GetInstance();
+        UIManage.GetInstance();
         loadingTips = GameObject.Find("Tips").GetComponent<Text>();
         loadingSlider = GameObject.Find("Loading").GetComponent<Image>();
         loadingSlider.fillAmount = 0;
@@ -64,7 +64,7 @@ public class LoadingUI : BaseUI
             {
                 if (td.Type == 1)
                 {
-                    loadingTipsList.Add((td.Desc));
+                    loadingTipsList.Add(td.Desc);
                 }
             }
             isLoadFinishLoadText = true;

@@ -45,10 +45,9 @@ public class StoreUI : MonoBehaviour {
 		tailBtn.onClick.AddListener (OnClickTail);
 		closeBtn.onClick.AddListener (OnClose);
 
-		// Exact 4:3 check, which matches only when width/height is exactly 0.75 in float; e.g.
-		// 1536x2048 does not match, 2048x1536... does not either, only a 3:4 ratio like 768x1024
-		// does.
-		if ((float)Screen.width / (float)Screen.height == 0.75f) {
+		// Exact 3:4 check: matches only when width/height is exactly 0.75 in float, as for
+		// 768x1024 or 1536x2048.
+		if ((float)Screen.width / Screen.height == 0.75f) {
 			// Child 0 is assumed to be the select-skin panel.
 			RectTransform selectSkinRT = this.transform.GetChild (0).GetComponent<RectTransform> ();
 			selectSkinRT.transform.localPosition = new Vector3 (0, -7, 0);

@@ -34,13 +34,12 @@ public class Transparent : MonoBehaviour
             Debug.DrawLine(transform.position, Camera.main.transform.position, Color.red);
         }
 
-        List<RaycastHit> Hit = new List<RaycastHit>();
         Vector3 RayStartPos = transform.position;
         // The ray starts 2 units below the object but aims along the object-to-camera direction,
         // so it is parallel to that line, not aimed exactly at the camera.
         RayStartPos.y -= 2;
         Ray TempRay = new Ray(RayStartPos, (Camera.main.transform.position - transform.position).normalized);
-        Hit = Physics.RaycastAll(TempRay, 1000, WhatLayer).ToList();
+        List<RaycastHit> Hit = Physics.RaycastAll(TempRay, 1000, WhatLayer).ToList();
         if (Hit.Count > 0)
         {
             for (int i = 0; i < Hit.Count; i++)
@@ -50,11 +49,9 @@ public class Transparent : MonoBehaviour
                 // leave its materials alone.
                 if (TempHit.transform.gameObject.tag == "Building" && !OriginalMaterialDic.ContainsKey(TempHit.transform.gameObject))
                 {
-                    List<Material> TempMaList = new List<Material>();
-
                     // The materials are captured before the swap, and this copy is what gets
                     // restored later.
-                    TempMaList = TempHit.transform.GetComponent<MeshRenderer>().materials.ToList();
+                    List<Material> TempMaList = TempHit.transform.GetComponent<MeshRenderer>().materials.ToList();
                     Material[] TempMaterial = TempHit.transform.GetComponent<MeshRenderer>().materials;
                     for (int idx = 0; idx < TempMaterial.Length; idx++)
                     {
