@@ -12,7 +12,7 @@ public class LoadingUI : BaseUI
     //异步加载
     private AsyncOperation async;
 	
-    private float process;
+    private float progress;
     private Image loadingSlider;
     private Text loadingTips;
     public static string nextScene;
@@ -73,20 +73,20 @@ public class LoadingUI : BaseUI
             
         // If both operands are integers the division truncates, so the bar stays at 0 until the
         // index reaches the max.
-        process = LoadSystemFile.GetInstance().Index / GameCache.GetInstance().maxIdx;
+        progress = LoadSystemFile.GetInstance().Index / GameCache.GetInstance().maxIdx;
         // Async loading stalls at 0.9 while activation is held back, so 0.9 counts as done.
         if(async.progress >= 0.9f)
         {
-            process = 1f;
+            progress = 1f;
         }
-        if(process != loadingSlider.fillAmount)
+        if(progress != loadingSlider.fillAmount)
         {
-            loadingSlider.fillAmount = Mathf.Lerp(loadingSlider.fillAmount, process, Time.deltaTime * loadingSpeed); 
+            loadingSlider.fillAmount = Mathf.Lerp(loadingSlider.fillAmount, progress, Time.deltaTime * loadingSpeed); 
             // Snaps to the target inside 0.1, because the lerp alone only approaches it
             // asymptotically.
-            if(Mathf.Abs(loadingSlider.fillAmount - process) < 0.1f)
+            if(Mathf.Abs(loadingSlider.fillAmount - progress) < 0.1f)
             { 
-                loadingSlider.fillAmount = process; 
+                loadingSlider.fillAmount = progress; 
             }
         }
         //为1马上加载完毕
