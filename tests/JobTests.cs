@@ -1,4 +1,4 @@
-// One test a job (DESIGN section 2, J1..J17), driven through the game as the host drives it.
+// One test a job, driven through the game as the host drives it.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,7 +13,7 @@ public class JobTests : GameTest
     static Material Skin(Transform model) => model.Find("Character/Character_mesh").GetComponent<SkinnedMeshRenderer>().materials[0];
 
     [Fact]
-    public void J01_Launch_LoadsTablesBehindBarAndTipsThenMenu()
+    public void Launch_LoadsTablesBehindBarAndTipsThenMenu()
     {
         Boot(false);
         Engine.Frame();
@@ -35,7 +35,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J02_StartMenu_ShowsProfileAndTurnsPreviewOnDrag()
+    public void StartMenu_ShowsProfileAndTurnsPreviewOnDrag()
     {
         Text grade = Find(Menu + "Grade/GradeName").GetComponent<Text>();
         Assert.Equal("Bronze", grade.text);
@@ -72,7 +72,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J03_TimedGift_CountsDownThenUnlocksAndMovesOn()
+    public void TimedGift_CountsDownThenUnlocksAndMovesOn()
     {
         Assert.Equal(1, Profile.CurGiftInfo.GrifID);
         Assert.Equal(6, Profile.CurGiftInfo.SkinID);
@@ -91,7 +91,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_Settings_OpenToggleClose()
+    public void Settings_OpenToggleClose()
     {
         AudioSource music = SoundManage.GetInstance().Music;
         Assert.True(music.isPlaying);
@@ -121,7 +121,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_SkinStore_TilesWearOwnedSkinAndTailThenReskinBots()
+    public void SkinStore_TilesWearOwnedSkinAndTailThenReskinBots()
     {
         Profile.SkinList.Add(3);
         Click(Menu + "SkinBtn");
@@ -160,7 +160,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_RemoveAds_UnpaidAnswerChangesNothing()
+    public void RemoveAds_UnpaidAnswerChangesNothing()
     {
         Click(Menu + "ADSBtn");
         Engine.Frame();
@@ -173,7 +173,7 @@ public class JobTests : GameTest
     [Theory]
     [InlineData("Hawk")]
     [InlineData("")]
-    public void J07_StartMatch_SavesNameCountsDownThenPlays(string typed)
+    public void StartMatch_SavesNameCountsDownThenPlays(string typed)
     {
         string expected = typed == "" ? Profile.Name : typed;
         Find(Menu + "PlayerName").GetComponent<InputField>().text = typed;
@@ -193,7 +193,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_Play_MovesEatsWithPopupAndSoundFadesBuildingTagsFollow()
+    public void Play_MovesEatsWithPopupAndSoundFadesBuildingTagsFollow()
     {
         StartMatch();
         ParkBots();
@@ -249,7 +249,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J09_Bots_SpawnNamedSkinnedTypedAndMoveByType()
+    public void Bots_SpawnNamedSkinnedTypedAndMoveByType()
     {
         var bots = PM.OtherPlayerList.Cast<OtherPlayer>().ToList();
         Assert.Equal(new[] { "AchievementAI", "ExploreAI", "MurderAI", "SocialAI" }, bots.Select(b => b.GetComponent<BaseAI>().GetType().Name).OrderBy(n => n));
@@ -295,7 +295,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_Death_BiggerBotEatsPlayerWhoComesBackAtRebornPoint()
+    public void Death_BiggerBotEatsPlayerWhoComesBackAtRebornPoint()
     {
         StartMatch();
         ParkBots();
@@ -341,7 +341,7 @@ public class JobTests : GameTest
     static bool VideoLoaded => (bool)typeof(ADSVideo).GetField("IsLoaded", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ADSVideo.Instance);
 
     [Fact]
-    public void J11_Hud_TimeKillsDeathsRanksAndVideoAt30s()
+    public void Hud_TimeKillsDeathsRanksAndVideoAt30s()
     {
         StartMatch();
         ParkBots();
@@ -369,7 +369,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_GameOver_RanksScoresGradesSavesAndContinues()
+    public void GameOver_RanksScoresGradesSavesAndContinues()
     {
         StartMatch();
         ParkBots();
@@ -397,7 +397,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_Exit_EscapeOpensDialogNoClosesYesSavesAndQuits()
+    public void Exit_EscapeOpensDialogNoClosesYesSavesAndQuits()
     {
         Input.PressKey(KeyCode.Escape);
         Engine.Frame();
@@ -419,7 +419,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_LowFrameRate_OffersLowerResolutionKeptForNextLaunch()
+    public void LowFrameRate_OffersLowerResolutionKeptForNextLaunch()
     {
         Engine.FrameRate = 20;
         Engine.Run(2.2f);
@@ -440,7 +440,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_Profile_NameSkinsGradeSettingsAndGiftSurviveRestart()
+    public void Profile_NameSkinsGradeSettingsAndGiftSurviveRestart()
     {
         Profile.CurGrading = 2;
         Profile.CurGradingExp = 60;
@@ -467,7 +467,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_MapConfig_ObjectsRebuiltFromTheirSavedConfigs()
+    public void MapConfig_ObjectsRebuiltFromTheirSavedConfigs()
     {
         ModelInfo food = Find("Scene/Food").GetComponentsInChildren<ModelInfo>()[0];
         var point = new GameObject("Point");
@@ -496,7 +496,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_DebugSwitch_DebugNameTurnsDebugLoggingOn()
+    public void DebugSwitch_DebugNameTurnsDebugLoggingOn()
     {
         InputField name = Find(Menu + "PlayerName").GetComponent<InputField>();
         Click(Menu + "SettingBtn");
