@@ -22,7 +22,7 @@ public class ConstData
     public const string MusicPath = "Music/";
     public const string SoundPath = "Sound/";
     //一局游戏时间（秒）
-    public const int GameTotaleTime = 120;
+    public const int GameTotalTime = 120;
     //连杀计时（秒）
     public const int KillTime = 3;
     //ModelData ID

@@ -22,7 +22,7 @@ public class GameUI : MonoBehaviour
     /// <summary>
     /// 游戏模式总时间
     /// </summary>
-    private int TotalTime = ConstData.GameTotaleTime;
+    private int TotalTime = ConstData.GameTotalTime;
 
     public TimeControler TC;
 
